@@ -1,0 +1,100 @@
+using UnityEngine;
+using System.Collections.Generic;
+using Define;
+using PelbeLor.Library.Unity;
+
+/// <summary>
+/// Preloads art for up to 10 randomly picked owned characters with a progress bar, then opens
+/// GameScene2.
+/// </summary>
+public class LoadingScene : MonoBehaviour
+{
+	List<string> m_preloadList;
+	ResourceRequest m_asyncRequest;
+	Transform m_progress;
+	Transform m_rotate;
+	int m_loadIndex;
+	float m_scale;
+	bool m_isFinish;
+
+	void Start ()
+	{
+		var UITopRight = GameObject.Find("UICenter").transform;
+		m_progress = UITopRight.FindChild ("ProgressBar/Box");
+		m_rotate = UITopRight.FindChild ("Loading/0");
+
+		this.m_preloadList = new List<string> ();
+		this.m_scale = m_progress.localScale.x;
+
+		//load minion texture
+		var personal = UserManager.Instance.NinjaList;
+		int maxShuffleCount = 30;
+		for (int i = 0; i < maxShuffleCount; ++ i) {
+			int face = UnityEngine.Random.Range (0, personal.Count);
+			int back = UnityEngine.Random.Range (0, personal.Count);
+
+			int temp = personal [face];
+			personal [face] = personal [back];
+			personal [back] = temp;
+		}
+
+		if (personal.Count > 10) {
+			personal.RemoveRange (10, personal.Count - 10);
+		}
+
+		foreach (var minion in personal) {
+			var realMinion = DataManager.Instance.minionStorage.GetRealId (minion);
+			string minionName = "Animation/Charactor/";
+			// GetRealId already pads to two characters, so this one-character branch only runs for
+			// ids it returns unpadded.
+			if (realMinion.ToString ().Length == 1) {
+				minionName = minionName + "0" + realMinion + "/Cha_0" + realMinion;
+			} else {
+				minionName = minionName + realMinion + "/Cha_" + realMinion;
+			}
+			m_preloadList.Add (minionName);
+		}
+
+		m_loadIndex = -1;
+		loadNext ();
+	}
+
+	void Update ()
+	{
+		if (m_isFinish) {
+			Application.LoadLevel ("GameScene2");
+			return;
+		}
+
+		// The bar shrinks from full width toward zero as items finish, e.g. with 4 items and index
+		// 1 done it is at half width.
+		if (m_asyncRequest.isDone) {
+			var position = m_progress.localScale;
+			position.x = m_scale * (1 - (float)(m_loadIndex + 1) / m_preloadList.Count);
+
+			loadNext ();
+			if (m_isFinish) {
+				position.x = 0;
+			}
+			m_progress.localScale = position;
+		}
+
+		Vector3 angle = m_rotate.localRotation.eulerAngles;
+		angle.z -= 1f;
+		m_rotate.localRotation = Quaternion.Euler (angle);
+	}
+
+	void loadNext ()
+	{
+		m_loadIndex ++;
+		// Finishes when the index reaches the last item, so that item is never requested here. An
+		// empty list makes this never true, and the next Update then reads a request that was
+		// never made.
+		if (m_loadIndex + 1 == m_preloadList.Count) {
+			m_isFinish = true;
+			return;
+		}
+
+		m_asyncRequest = ResourceManager.Instance.LoadAsync (m_preloadList [m_loadIndex]);
+	}
+}

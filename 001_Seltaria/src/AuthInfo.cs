@@ -1,4 +1,6 @@
 using UnityEngine;
+using System.Collections.Generic;
+using Seltaria.Internal.MiniJSON;
 
 namespace Seltaria {
     /// <summary>
@@ -22,5 +24,25 @@ namespace Seltaria {
         public string Email;
         public string Password;
         public string Nickname;
+    }
+
+    /// <summary>
+    /// The auth a login or signup carries: its type and the data that type uses. A new one is a
+    /// guest auth with no guest data, which the native side reads as this device's guest.
+    /// </summary>
+    public class AuthInfo {
+        public AuthType Type = AuthType.Guest;
+        public AuthInfoGuest Guest;
+        public AuthInfoSeltaria Seltaria;
+
+        public string toJsonString() {
+            Dictionary<string, object> o = new Dictionary<string, object>();
+            o["authType"] = (int)Type;
+            o["guestAuthData"] = Guest.GuestAuthData;
+            o["email"] = Seltaria.Email;
+            o["password"] = Seltaria.Password;
+            o["nickname"] = Seltaria.Nickname;
+            return Json.Serialize(o);
+        }
     }
 }

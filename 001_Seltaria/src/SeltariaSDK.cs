@@ -164,7 +164,7 @@ namespace Seltaria
 		}
 
 		/// <summary>
-		/// Hands the auth to the native LoginCancelUnregister entry point and uses the same
+		/// Hands the auth to the native SwitchingAnotherAccount entry point and uses the same
 		/// callback shapes as Login.
 		/// </summary>
 		public void SwitchingAnotherAccount(AuthInfo auth, OnLoginSuccess success, OnFailure failure)
@@ -191,11 +191,11 @@ namespace Seltaria
 
 			NativeCallback.Link(successInternal, failureInternal);
 			
-			_sdkNativeLibrary.LoginCancelUnregister(auth.toJsonString(), successInternal, failureInternal);
+			_sdkNativeLibrary.SwitchingAnotherAccount(auth.toJsonString(), successInternal, failureInternal);
 		}
 
 		/// <summary>
-		/// Uses the same native entry point and callback shapes as SwitchingAnotherAccount.
+		/// Uses the same callback shapes as SwitchingAnotherAccount.
 		/// </summary>
 		public void SwitchingAnotherAccountWithCancelUnregister(AuthInfo auth, OnLoginSuccess success, OnFailure failure)
 		{
@@ -221,7 +221,7 @@ namespace Seltaria
 
 			NativeCallback.Link(successInternal, failureInternal);
 			
-			_sdkNativeLibrary.LoginCancelUnregister(auth.toJsonString(), successInternal, failureInternal);
+			_sdkNativeLibrary.SwitchingAnotherAccountWithCancelUnregister(auth.toJsonString(), successInternal, failureInternal);
 		}
 
 		public void LoginPlatformWithLoggedInAuth(AuthType authType, OnLoginPlatformWithLoggedInAuthSuccess success, OnFailure failure)
@@ -1129,9 +1129,8 @@ namespace Seltaria
 				{
 					if (success != null)
 					{
-						// The permissions value is cast directly to a typed list of dictionaries,
-						// so the parsed payload must already be that exact type.
-						success((List<Dictionary<string, object>>)jsonObj["permissions"]);
+						// The parsed list holds objects, so each entry is cast to a dictionary.
+						success(((List<object>)jsonObj["permissions"]).ConvertAll(p => (Dictionary<string, object>)p));
 					}
 				});
 

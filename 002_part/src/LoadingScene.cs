@@ -19,6 +19,9 @@ public class LoadingScene : MonoBehaviour
 
 	void Start ()
 	{
+		Seltaria.SeltariaSDK.Instance.InitSDK ();
+		Seltaria.SeltariaSDK.Instance.Login (true, null, null, null);
+
 		var UITopRight = GameObject.Find("UICenter").transform;
 		m_progress = UITopRight.FindChild ("ProgressBar/Box");
 		m_rotate = UITopRight.FindChild ("Loading/0");
@@ -87,10 +90,8 @@ public class LoadingScene : MonoBehaviour
 	void loadNext ()
 	{
 		m_loadIndex ++;
-		// Finishes when the index reaches the last item, so that item is never requested here. An
-		// empty list makes this never true, and the next Update then reads a request that was
-		// never made.
-		if (m_loadIndex + 1 == m_preloadList.Count) {
+		// Finishes once every item has been requested.
+		if (m_loadIndex == m_preloadList.Count) {
 			m_isFinish = true;
 			return;
 		}

@@ -190,7 +190,7 @@ public static class Host {
 	public static GameObject Find(string path) {
 		return Resources.FindObjectsOfTypeAll<GameObject>()
 			.Where(go => ("/" + PathOf(go)).EndsWith("/" + path))
-			.OrderByDescending(go => go.activeInHierarchy && (go.GetComponent<Collider2D>() == null || go.GetComponent<Collider2D>().enabled))
+			.OrderByDescending(go => go.activeInHierarchy && go.GetComponent<Collider2D>()?.enabled != false)
 			.FirstOrDefault();
 	}
 
@@ -208,7 +208,6 @@ public static class Host {
 		if (words.Length == 0) {
 			return "";
 		}
-		GameObject target = words.Length > 1 ? Find(words[1]) : null;
 		GameObject minion = GameObject.Find("Minion");
 		switch (words[0]) {
 		case "frames":
@@ -225,6 +224,7 @@ public static class Host {
 		case "show":
 			return string.Join("\n", UnityEngine.Object.FindObjectsOfType<UILabel>().Select(label => PathOf(label.gameObject) + ": " + label.text));
 		}
+		GameObject target = words.Length > 1 ? Find(words[1]) : null;
 		if (target == null) {
 			return "no object " + (words.Length > 1 ? words[1] : "named") + " (" + words[0] + ")";
 		}

@@ -40,9 +40,7 @@ namespace UnityEngine {
 		static void LoadPendingLevel() {
 			Action builder = s_levels[s_pendingLevel];
 			s_pendingLevel = null;
-			foreach (GameObject go in Object.s_scene.Where(go => go.transform.parent == null && !go.m_kept).ToArray()) {
-				Object.DestroyNow(go);
-			}
+			DestroyRoots(go => !go.m_kept);
 			List<GameObject> made = Object.s_made = new List<GameObject>();
 			builder();
 			Object.s_made = null;
@@ -53,14 +51,18 @@ namespace UnityEngine {
 			}
 		}
 
+		static void DestroyRoots(Func<GameObject, bool> which) {
+			foreach (GameObject go in Object.s_scene.Where(go => go.transform.parent == null && which(go)).ToArray()) {
+				Object.DestroyNow(go);
+			}
+		}
+
 		/// <summary>
 		/// The player ends: every object is destroyed.
 		/// </summary>
 		public static void Quit() {
 			s_pendingLevel = null;
-			foreach (GameObject go in Object.s_scene.Where(go => go.transform.parent == null).ToArray()) {
-				Object.DestroyNow(go);
-			}
+			DestroyRoots(go => true);
 			Time.timeScale = 1;
 		}
 

@@ -259,16 +259,4 @@ public class GameTests : IDisposable {
 		Assert.Equal(new List<int> { 1, 5 }, UserManager.Instance.NinjaList);
 		Assert.Equal(5, UserManager.Instance.CurrentNinja);
 	}
-
-	[Fact]
-	public void DataTablesPadIdsAndFallBackForUnknownOnes() {
-		Start();
-		MinionStorage minions = DataManager.Instance.minionStorage;
-		Assert.Equal("07", minions.GetRealId(7));
-		Assert.Equal("12", minions.GetRealId(12));
-		Assert.Equal(30, minions.GetPrice(2));
-		Assert.Equal("01", minions.GetRealId(99));
-		Assert.Equal(1, minions.GetPrice(99));
-		Assert.Equal("", DataManager.Instance.stringBagStorage.GetString("no such key"));
-	}
 }

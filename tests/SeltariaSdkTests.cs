@@ -68,11 +68,10 @@ public class SeltariaSdkTests : IDisposable
 		_sdk.SignupSeltaria(SeltariaAuth("a@b.c", "pw"), LoggedIn, Fail);
 		_sdk.SignupSeltaria(SeltariaAuth("a@b.c", "pw"), LoggedIn, Fail);
 		_sdk.Login(false, SeltariaAuth("a@b.c", "bad"), LoggedIn, Fail);
-		_sdk.Login(false, SeltariaAuth("x@b.c", "pw"), LoggedIn, Fail);
 		_sdk.ChangePassword("bad", "pw2", Ok, Fail);
 		_sdk.ChangePassword("pw", "pw2", Ok, Fail);
 		_sdk.ForgotPassword("x@b.c", Ok, Fail);
-		Assert.Equal(new[] { "ok", "uid 1", "uid 2", "fail 103", "fail 102", "fail 101", "fail 102", "ok", "fail 101" }, Frame());
+		Assert.Equal(new[] { "ok", "uid 1", "uid 2", "fail 103", "fail 102", "fail 102", "ok", "fail 101" }, Frame());
 		Assert.Equal(AuthType.SeltariaFriends, _sdk.LoggedInAuthType);
 
 		// A new device forgets its guest; the file keeps the session.

@@ -49,11 +49,6 @@ namespace PelbeLor.Library.Data {
 				return dict;
 			case "integer":
 				return reader.ReadElementContentAsInt();
-			case "true":
-			case "false":
-				bool value = reader.Name == "true";
-				reader.Skip();
-				return value;
 			default:
 				return reader.ReadElementContentAsString();
 			}

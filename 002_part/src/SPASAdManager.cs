@@ -7,7 +7,6 @@ using PelbeLor.Library.Unity;
 /// AdMob banners and Chartboost's More Apps page.
 /// </summary>
 public class SPASAdManager : TMonoSingleton<SPASAdManager> {
-	GoogleMobileAdBanner m_banner;
 	GoogleMobileAdBanner m_middleBanner;
 	Action<CBLocation> m_didDisplayMoreApps;
 	Action<CBLocation> m_didCloseMoreApps;
@@ -19,8 +18,7 @@ public class SPASAdManager : TMonoSingleton<SPASAdManager> {
 	}
 
 	public void ShowAdMobBanner(TextAnchor anchor, GADBannerSize size) {
-		m_banner = GoogleMobileAd.CreateAdBanner(anchor, size);
-		m_banner.Show();
+		GoogleMobileAd.CreateAdBanner(anchor, size).Show();
 	}
 
 	public void ShowAdMobMiddleBanner() {

@@ -2,7 +2,7 @@
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour {
-	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+	public enum Pivot { Center, Right }
 
 	public Pivot pivot;
 	public Color color = Color.white;

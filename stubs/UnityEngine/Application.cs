@@ -6,15 +6,15 @@ using System.Linq;
 using System.Text.Json;
 
 namespace UnityEngine {
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, OSXDashboardPlayer, IPhonePlayer, Android, LinuxPlayer }
+	public enum RuntimePlatform { OSXEditor, OSXPlayer, OSXDashboardPlayer, IPhonePlayer, Android, LinuxPlayer }
 
 	public enum SystemLanguage { Chinese, English, Japanese, Korean, Thai }
 
 	public enum KeyCode { Escape }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Ended }
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { MiddleCenter, LowerCenter }
 
 	public static class Application {
 		static Dictionary<string, Action> s_levels = new Dictionary<string, Action>();
@@ -183,7 +183,6 @@ namespace UnityEngine {
 	}
 
 	public class ResourceRequest : AsyncOperation {
-		public Object asset;
 	}
 
 	/// <summary>
@@ -235,7 +234,7 @@ namespace UnityEngine {
 		}
 
 		public static ResourceRequest LoadAsync(string path) {
-			return new ResourceRequest { asset = Load(path) };
+			return new ResourceRequest();
 		}
 
 		/// <summary>

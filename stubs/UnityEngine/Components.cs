@@ -119,10 +119,7 @@ namespace UnityEngine {
 
 	public class Animator : Behaviour {
 		public RuntimeAnimatorController runtimeAnimatorController;
-		public string state;
-
 		public void Play(string stateName) {
-			state = stateName;
 		}
 	}
 

@@ -241,10 +241,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public Transform GetChild(int index) {
-			return m_children[index];
-		}
-
 		public Transform Find(string path) {
 			Transform found = this;
 			foreach (string part in path.Split('/')) {

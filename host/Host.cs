@@ -16,6 +16,7 @@ public static class Host {
 	/// </summary>
 	public static void Start(string folder) {
 		Application.Quit();
+		Application.hasQuit = false;
 		PlayerPrefs.Open(Path.Combine(folder, "PlayerPrefs.json"));
 		Environment.SetEnvironmentVariable("SELTARIA_STATE", Environment.GetEnvironmentVariable("SELTARIA_STATE") ?? Path.Combine(folder, "Seltaria.json"));
 		Application.AddLevel("Loading", BuildLoading);
@@ -51,6 +52,15 @@ public static class Host {
 		foreach (string name in names) {
 			Make(parent + "/" + name, typeof(UILabel));
 		}
+	}
+
+	/// <summary>
+	/// The screen's back button, whose tween ends in the GameScene method that closes the screen.
+	/// </summary>
+	static void Back(string screen, string method) {
+		UIPlayTween tween = Make(screen + "/BtBack", typeof(UIPlayTween)).GetComponent<UIPlayTween>();
+		tween.eventReceiver = Make("GameScene");
+		tween.callWhenFinished = method;
 	}
 
 	static Sprite[] Blank(int count) {
@@ -146,10 +156,10 @@ public static class Host {
 		Make("Anchor/UIHowTo/BtLeft", typeof(UIButton));
 		Make("Anchor/UIHowTo/BtRight", typeof(UIButton));
 		Make("Anchor/UIHowTo/Explain", typeof(UI2DSprite));
-		Make("Anchor/UIHowTo/BtBack", typeof(UIPlayTween));
+		Back("Anchor/UIHowTo", "OnClickCloseHowToPlay");
 		Make("Anchor/UIHowTo", typeof(UITweener), typeof(UIHowToPlay)).GetComponent<UIHowToPlay>().ExplainList = Blank(3);
 
-		Make("Anchor/UIShop/BtBack", typeof(UIPlayTween));
+		Back("Anchor/UIShop", "onShopClosed");
 		Make("Anchor/UIShop/Tab/TabNinja/Scroll View", typeof(UIPanel));
 		for (int id = 1; id <= 42; id++) {
 			string item = "Anchor/UIShop/Tab/TabNinja/Scroll View/Grid/Item" + id;
@@ -162,7 +172,7 @@ public static class Host {
 		}
 
 		Make("Anchor/UILanguage", typeof(UITweener));
-		Make("Anchor/UILanguage/BtBack", typeof(UIPlayTween));
+		Back("Anchor/UILanguage", "OnClickBtLanguageClose");
 		Make("Anchor/UILanguage/Scroll View", typeof(UIPanel));
 		for (int id = 0; id <= 6; id++) {
 			string option = "Anchor/UILanguage/Scroll View/Grid/Language" + id;
@@ -173,7 +183,7 @@ public static class Host {
 
 		Labels("UIGift", "Name", "Message", "BtCoin/Count");
 		Make("Anchor/PopUpGift", typeof(UITweener));
-		Make("Anchor/PopUpGift/BtBack", typeof(UIPlayTween));
+		Back("Anchor/PopUpGift", "OnClickPopUpGiftClose");
 		Make("Anchor/PopUpGift/Tab/Layout/NoMessage", typeof(UILabel));
 		Make("Anchor/PopUpGift/Tab/TapGift/Scroll View", typeof(UIScrollView), typeof(UIPanel));
 		Make("Anchor/PopUpGift/Tab/TapGift/Scroll View/Grid", typeof(UIGrid), typeof(UIGiftList)).GetComponent<UIGiftList>().UIGift = Resources.AddPrefab("Prefabs/UIGift", Make("UIGift", typeof(UIGift)));

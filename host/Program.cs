@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// The start: `dotnet run --project host`, then one command a line on standard input.
@@ -8,7 +9,7 @@ public static class Program {
 		Host.Start(Environment.CurrentDirectory);
 		Console.WriteLine("title: " + Host.Run("show").Replace("\n", "\ntitle: "));
 		string line;
-		while ((line = Console.ReadLine()) != null) {
+		while (!Application.hasQuit && (line = Console.ReadLine()) != null) {
 			Console.WriteLine(Host.Run(line));
 		}
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Seltaria;
@@ -55,6 +56,11 @@ public class GameTests : IDisposable {
 
 	[Fact]
 	public void TheTitleShowsTheTutorialOnceAndThePickedLanguageIsKept() {
+		// A first start follows the device's language.
+		CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
+		Start();
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		Assert.Equal("닫기", Label("PopUpOption/BtClose/Close"));
 		string folder = Start();
 		Assert.True(Active("UIHowTo"));
 		Assert.Equal("Close", Label("PopUpOption/BtClose/Close"));
@@ -159,7 +165,7 @@ public class GameTests : IDisposable {
 
 	[Fact]
 	public void TheBackKeyClosesWhatIsOpenPausesARunAndAsksBeforeLeaving() {
-		Start();
+		string folder = Start();
 		Run("send GameScene OnClickCloseHowToPlay", "key Escape", "frames 1");
 		Assert.True(Active("PopUpExit"));
 		Assert.Equal(0, Time.timeScale);
@@ -167,13 +173,14 @@ public class GameTests : IDisposable {
 		Assert.False(Active("PopUpExit"));
 		Assert.Equal(1, Time.timeScale);
 
-		// Each screen takes the back key itself; the exit popup stays closed.
+		// The back key closes each screen.
 		foreach (string screen in new[] { "UIHowTo OnClickBtHowToPlay", "UILanguage OnClickBtLanguage", "PopUpGift OnClickBtGift",
-			"PopUpOption OnClickBtOption", "PopUpGooglePlay OnBtGooglePlayCallback", "UIChoco OnBtShopCallback" }) {
+			"PopUpOption OnClickBtOption", "PopUpGooglePlay OnBtGooglePlayCallback", "UIShop OnBtShopCallback" }) {
 			string[] words = screen.Split(' ');
-			Run("send GameScene " + words[1], "key Escape", "frames 1", "close " + words[0]);
-			Assert.False(Active("PopUpExit"));
+			Run("open " + words[0], "send GameScene " + words[1], "key Escape", "frames 1");
+			Assert.False(Active(words[0]));
 		}
+		Assert.False(Active("UIChoco"));
 		Assert.True(Active("UIMenu"));
 
 		Minion minion = GameManager.Instance.minion;
@@ -193,8 +200,17 @@ public class GameTests : IDisposable {
 
 		Run("send SystemManager OnApplicationPause true");
 		Assert.True(Active("PopUpPause"));
-		Run("send GameScene OnPopUpPauseStop", "key Escape", "frames 1", "send GameScene OnPopUpExitYes");
+
+		// The exit popup's Yes ends the program: no command after it is read.
+		StringReader input = new StringReader("send GameScene OnPopUpExitYes\nrest\n");
+		TextWriter console = Console.Out;
+		Console.SetIn(input);
+		Console.SetOut(TextWriter.Null);
+		Environment.CurrentDirectory = folder;
+		Program.Main();
+		Console.SetOut(console);
 		Assert.Null(GameObject.Find("GameScene"));
+		Assert.Equal("rest", input.ReadLine());
 	}
 
 	[Fact]
@@ -246,6 +262,18 @@ public class GameTests : IDisposable {
 
 	[Fact]
 	public void OwnershipRulesHoldAndAnUnreadableSaveBecomesDefaults() {
+		// A save that is not JSON, a sound value that is not a number, a record that is not base64.
+		foreach (string save in new[] { "not json", "{\"Sound\":\"loud\"}", "{\"UserProperty\":\"AAEC%\"}" }) {
+			string damaged = Directory.CreateTempSubdirectory().FullName;
+			File.WriteAllText(Path.Combine(damaged, "PlayerPrefs.json"), save);
+			Start(damaged);
+			Assert.Equal(0, UserManager.Instance.Choco);
+			Assert.True(OptionManager.Instance.SoundEnable);
+			Assert.Equal(1, UserManager.Instance.CurrentNinja);
+			Run("send GameScene OnClickCloseHowToPlay", "key Escape", "frames 1");
+			Assert.True(Active("PopUpExit"));
+		}
+
 		string folder = Directory.CreateTempSubdirectory().FullName;
 		PlayerPrefs.Open(Path.Combine(folder, "PlayerPrefs.json"));
 		PlayerPrefs.SetString("UserProperty", Convert.ToBase64String(new byte[] { 1, 2, 3 }));

@@ -43,6 +43,8 @@ public class SeltariaSdkTests : IDisposable
 		return log;
 	}
 
+	void Has(string json) => Assert.Contains(json, File.ReadAllText(_path));
+
 	void Ok() => _log.Add("ok");
 	void Fail(int code, string message, Dictionary<string, object> otherInfos) => _log.Add("fail " + code + (otherInfos == null ? " without infos" : ""));
 	void PayFail(string code, string message, Dictionary<string, object> otherInfos) => _log.Add("fail " + code);
@@ -53,9 +55,15 @@ public class SeltariaSdkTests : IDisposable
 	static AuthInfo GuestAuth(string data) => new AuthInfo { Guest = new AuthInfoGuest { GuestAuthData = data } };
 
 	[Fact]
-	public void GuestResumesAndSeltariaSignsUpAndLogsIn()
+	public void InitReadsTheStateAndGuestResumesAndSeltariaSignsUpAndLogsIn()
 	{
-		Start("{}");
+		Start("{\"gameId\":7,\"clientKey\":\"ck\"}");
+		Assert.True(_sdk.InitSDK());
+		Assert.Equal(7, _sdk.GetGameID());
+		Assert.Equal("ck", _sdk.GetClientKey());
+		_sdk.SetTestMode();
+		_sdk.GameLaunched();
+		Has("\"testMode\":true,\"launches\":1");
 		_sdk.Logout(Ok, Fail);
 		_sdk.Login(true, null, LoggedIn, Fail);
 		Assert.Empty(_log);
@@ -156,7 +164,7 @@ public class SeltariaSdkTests : IDisposable
 	}
 
 	[Fact]
-	public void TermsPushAndNoticesKeepTheirState()
+	public void TermsPushNoticesAndPagesKeepTheirState()
 	{
 		Start("{\"notices\":{\"main\":\"Sale!\"}}");
 		OnCheckTermsSuccess terms = (service, serviceLink, privacy, privacyLink) => _log.Add(service + serviceLink + privacy + privacyLink);
@@ -171,25 +179,37 @@ public class SeltariaSdkTests : IDisposable
 		_sdk.RemoveTermsPermanently();
 		Assert.False(_sdk.TermsAgreed);
 		_sdk.PushServiceEnabled = true;
+		_sdk.RegisterRemoteNotification();
 		Assert.True(_sdk.PushServiceEnabled);
+		Has("\"remoteNotification\":true");
 		_sdk.PushServiceEnabled = false;
+		_sdk.UnregisterRemoteNotification();
 		Assert.False(_sdk.PushServiceEnabled);
+		Has("\"remoteNotification\":false");
 
 		Assert.True(_sdk.ShowNoticeView("main"));
 		Assert.False(_sdk.ShowNoticeView("main"));
 		Assert.True(_sdk.ShowNoticeView("main", true));
 		Assert.False(_sdk.ShowNoticeView("result", true));
+
+		_sdk.SetGameLanguage("ko");
+		_sdk.OpenCSWebPage();
+		_sdk.OpenWebBrowser("a.com");
+		_sdk.OpenWebView("b.com");
+		Has("\"language\":\"ko\",\"pages\":[{\"page\":\"cs\"},{\"page\":\"browser\",\"url\":\"a.com\"},{\"page\":\"webView\",\"url\":\"b.com\"}]");
 	}
 
 	[Fact]
 	public void KakaoServesTheAccountLinkedToIt()
 	{
-		Start("{\"kakao\":{\"id\":\"k1\",\"appFriends\":[\"k2\"],\"nonAppFriends\":[\"k3\",\"k4\"]}}");
+		Start("{\"kakao\":{\"id\":\"k1\",\"appFriends\":[\"k2\"],\"nonAppFriends\":[\"k3\",\"k4\"]},\"googlePlus\":{\"id\":\"g1\"}}");
 		Assert.True(_sdk.Kakao.InitKakao("id", "secret"));
 		OnGetKakaoFriendsSuccess friends = (app, nonApp) => _log.Add(app[0] + "/" + nonApp.Count);
 		_sdk.Login(true, null, LoggedIn, Fail);
 		_sdk.Kakao.GetFriends(friends, Fail);
 		_sdk.AddAuth(new AuthInfo { Type = AuthType.Kakao }, Ok, Fail);
+		Assert.False(_sdk.GooglePlus.IsEnablePlatformService);
+		_sdk.AddAuth(new AuthInfo { Type = AuthType.GooglePlus }, Ok, Fail);
 		_sdk.Kakao.GetFriends(friends, Fail);
 		_sdk.Kakao.SendLinkMessage("k2", "t1", new SeltariaSDK.KakaoPlatform.LinkMessageMetainfo { ImagePath = "a.png" }, Ok, Fail);
 		_sdk.Kakao.PostKakaoStory("me", "b.png", "hi", Ok, Fail);
@@ -197,8 +217,9 @@ public class SeltariaSdkTests : IDisposable
 		_sdk.Login(true, new AuthInfo { Type = AuthType.Kakao }, LoggedIn, Fail);
 		_sdk.LoginPlatformWithLoggedInAuth(AuthType.Kakao, Ok, Fail);
 		_sdk.LoginPlatformWithLoggedInAuth(AuthType.Facebook, Ok, Fail);
-		Assert.Equal(new[] { "uid 1", "fail 105", "ok", "k2/2", "ok", "ok", "ok", "uid 1", "ok", "fail 105" }, Frame());
+		Assert.Equal(new[] { "uid 1", "fail 105", "ok", "ok", "k2/2", "ok", "ok", "ok", "uid 1", "ok", "fail 105" }, Frame());
 		Assert.True(_sdk.Kakao.IsEnablePlatformService);
+		Assert.True(_sdk.GooglePlus.IsEnablePlatformService);
 		Assert.Contains("a.png", File.ReadAllText(_path));
 	}
 

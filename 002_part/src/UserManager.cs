@@ -92,6 +92,7 @@ public class UserManager : TMonoSingleton<UserManager>
 	{
 		m_userProperty = new UserProperty();
 		m_userProperty.ninjaList.Add(1);
+		m_userProperty.language = Country.GetSystemLanguage();
 		saveProperty();
 	}
 

@@ -9,8 +9,16 @@ namespace PelbeLor.Library {
 			return Convert.ToBase64String(bytes);
 		}
 
+		/// <summary>
+		/// Text that is not base64 gives no bytes.
+		/// </summary>
 		public static byte[] Base64StringToBytes(string text) {
-			return Convert.FromBase64String(text);
+			try {
+				return Convert.FromBase64String(text);
+			}
+			catch (FormatException) {
+				return new byte[0];
+			}
 		}
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for the NGUI widgets: they keep the values set on them; tweens finish at once and do nothing else.
+// Stand-in for the NGUI widgets: they keep the values set on them; tweens finish at once, and a UIPlayTween then sends its finish message.
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour {
@@ -56,7 +56,13 @@ public class UITweener : MonoBehaviour {
 }
 
 public class UIPlayTween : MonoBehaviour {
+	public GameObject eventReceiver;
+	public string callWhenFinished;
+
 	public void Play(bool forward) {
+		if (eventReceiver != null) {
+			eventReceiver.SendMessage(callWhenFinished);
+		}
 	}
 }
 

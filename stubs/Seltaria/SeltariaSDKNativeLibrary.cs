@@ -5,7 +5,8 @@
 //  "terms":{"termsOfService":"…","termsOfServiceLink":"…","privacyPolicy":"…","privacyPolicyLink":"…"},"notices":{"main":"Sale!"},
 //  "kakao":{"id":"k1","appFriends":[],"nonAppFriends":[]},"facebook":{"id":"f1","appFriends":{},"nonAppFriends":{},"permissions":[{"permission":"email","status":"granted"}]}}
 // An account keeps the id of each auth linked to it under the auth's name; "kakao" etc. at the top are this device's sign-in services.
-// The session, the device's guest and the flags (autoLogin, termsAgreed, push, noticesShown) are written by the calls themselves.
+// The session, the device's guest, the flags (autoLogin, termsAgreed, push, noticesShown, testMode, remoteNotification), the count of "launches" and
+// the "pages" opened ({"page":"cs"}, or "browser" or "webView" with its "url") are written by the calls themselves.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -160,8 +161,8 @@ namespace Seltaria.Internal
 		public int GetGameID() => (int)(Load().GetValueOrDefault("gameId") ?? 0);
 		public IntPtr GetClientKey() => Text(Load().GetValueOrDefault("clientKey") as string);
 		public bool InitSDK() => true;
-		public void SetTestMode() { }
-		public void GameLaunched() { }
+		public void SetTestMode() => Change(s => s["testMode"] = true);
+		public void GameLaunched() => Change(s => s["launches"] = (int)(s.GetValueOrDefault("launches") ?? 0) + 1);
 		public void SaveSessionCookie(string sessionStr) { }
 
 		public void Login(bool enableAutoLogin, string auth, CSCallback ok, CSCallback fail) => Call(ok, fail, s =>
@@ -308,8 +309,8 @@ namespace Seltaria.Internal
 		public bool IsEnablePushService() => Equals(Load().GetValueOrDefault("push"), true);
 		public void EnablePushService() => Change(s => s["push"] = true);
 		public void DisablePushService() => Change(s => s["push"] = false);
-		public void RegisterRemoteNotification() { }
-		public void UnregisterRemoteNotification() { }
+		public void RegisterRemoteNotification() => Change(s => s["remoteNotification"] = true);
+		public void UnregisterRemoteNotification() => Change(s => s["remoteNotification"] = false);
 
 		// A placement's notice shows once, or again with ignoreFrequency.
 		public bool ShowNoticeView(string placement, bool ignoreFrequency)
@@ -326,9 +327,9 @@ namespace Seltaria.Internal
 			Change(s => s["language"] = language);
 			return true;
 		}
-		public void OpenCSWebPage() { }
-		public void OpenWebBrowser(string url) { }
-		public void OpenWebView(string url) { }
+		public void OpenCSWebPage() => Change(s => L(s, "pages").Add(O("page", "cs")));
+		public void OpenWebBrowser(string url) => Change(s => L(s, "pages").Add(O("page", "browser", "url", url)));
+		public void OpenWebView(string url) => Change(s => L(s, "pages").Add(O("page", "webView", "url", url)));
 
 		static State Friends(State service) => O("appFriends", service.GetValueOrDefault("appFriends"), "nonAppFriends", service.GetValueOrDefault("nonAppFriends"));
 

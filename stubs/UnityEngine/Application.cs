@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): the player loop, levels, Resources, PlayerPrefs, input and time. The host drives it.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -21,7 +22,20 @@ namespace UnityEngine {
 		static string s_pendingLevel;
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+		/// <summary>
+		/// The language of the process's culture (the shell's LANG).
+		/// </summary>
+		public static SystemLanguage systemLanguage {
+			get {
+				switch (CultureInfo.CurrentCulture.TwoLetterISOLanguageName) {
+				case "ko": return SystemLanguage.Korean;
+				case "ja": return SystemLanguage.Japanese;
+				case "zh": return SystemLanguage.Chinese;
+				case "th": return SystemLanguage.Thai;
+				default: return SystemLanguage.English;
+				}
+			}
+		}
 
 		/// <summary>
 		/// Host: registers the builder that makes a level's objects, as a scene asset would.
@@ -58,9 +72,15 @@ namespace UnityEngine {
 		}
 
 		/// <summary>
+		/// Host: the player has ended.
+		/// </summary>
+		public static bool hasQuit;
+
+		/// <summary>
 		/// The player ends: every object is destroyed.
 		/// </summary>
 		public static void Quit() {
+			hasQuit = true;
 			s_pendingLevel = null;
 			DestroyRoots(go => true);
 			Time.timeScale = 1;
@@ -143,7 +163,8 @@ namespace UnityEngine {
 	}
 
 	/// <summary>
-	/// Kept in a JSON file that the host names; every change is written at once.
+	/// Kept in a JSON file that the host names; every change is written at once. A file that is not
+	/// JSON opens as an empty store.
 	/// </summary>
 	public static class PlayerPrefs {
 		static Dictionary<string, string> s_values = new Dictionary<string, string>();
@@ -151,7 +172,12 @@ namespace UnityEngine {
 
 		public static void Open(string file) {
 			s_file = file;
-			s_values = File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file)) : new Dictionary<string, string>();
+			s_values = new Dictionary<string, string>();
+			try {
+				s_values = File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file)) : s_values;
+			}
+			catch (JsonException) {
+			}
 		}
 
 		public static bool HasKey(string key) {
@@ -159,7 +185,8 @@ namespace UnityEngine {
 		}
 
 		public static int GetInt(string key, int defaultValue = 0) {
-			return HasKey(key) ? int.Parse(s_values[key]) : defaultValue;
+			int value;
+			return HasKey(key) && int.TryParse(s_values[key], out value) ? value : defaultValue;
 		}
 
 		public static string GetString(string key, string defaultValue = "") {

@@ -9,8 +9,8 @@ namespace PelbeLor.Library.Data {
 	}
 
 	/// <summary>
-	/// The top dictionary of an Apple plist, its keys in file order; a value is a string, an int, a
-	/// bool or a nested PList.
+	/// The top dictionary of an Apple plist, its keys in file order; a value is a string, an int or a
+	/// nested PList.
 	/// </summary>
 	public class PList : IEnumerable<KeyValuePair<string, object>> {
 		List<KeyValuePair<string, object>> m_entries = new List<KeyValuePair<string, object>>();

@@ -173,10 +173,12 @@ namespace UnityEngine {
 		public static void Open(string file) {
 			s_file = file;
 			s_values = new Dictionary<string, string>();
-			try {
-				s_values = File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file)) : s_values;
-			}
-			catch (JsonException) {
+			if (File.Exists(file)) {
+				try {
+					s_values = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file));
+				}
+				catch (JsonException) {
+				}
 			}
 		}
 
@@ -250,10 +252,6 @@ namespace UnityEngine {
 			Object placeholder = (Object)Activator.CreateInstance(type);
 			placeholder.name = name;
 			return placeholder;
-		}
-
-		public static Object Load(string path) {
-			return Load(path, typeof(Object));
 		}
 
 		public static T Load<T>(string path) where T : Object {

@@ -49,7 +49,7 @@ public class GameTests : IDisposable {
 		UserManager.Instance.ChangeNinja(1);
 		Start(folder);
 		Assert.NotNull(GameObject.Find("GameScene"));
-		for (int id = 2; id <= 10; id++) {
+		for (int id = 1; id <= 10; id++) {
 			Assert.True(ResourceManager.Instance.IsLoaded("Animation/Charactor/" + id.ToString("00") + "/Cha_" + id.ToString("00")));
 		}
 	}
@@ -94,6 +94,12 @@ public class GameTests : IDisposable {
 		Assert.True(UM_GameServiceManager.Instance.Scores["leaderboard_score"] >= 17);
 		Assert.Equal(100f, UM_GameServiceManager.Instance.Achievements["score_reach_10"]);
 		Assert.Equal(100f, UM_GameServiceManager.Instance.Achievements["2_own_minions"]);
+		// Picking a map leaves the engine's generator as it was.
+		UnityEngine.Random.seed = 1000;
+		int draw = UnityEngine.Random.Range(0, 1000000);
+		UnityEngine.Random.seed = 1000;
+		GameManager.Instance.ChangeMap();
+		Assert.Equal(draw, UnityEngine.Random.Range(0, 1000000));
 		Start(folder);
 		Assert.Equal(17, UserManager.Instance.BestScore);
 	}

@@ -100,10 +100,9 @@ public class GameManager : TMonoSingleton<GameManager>
 	public int GetRandomNum (int start = 0, int length = 4)
 	{
 		int sec = DateTime.Now.Millisecond;
-		// Reseeds the global generator from the current millisecond times the character id, which
-		// touches every later Random call; with character id 0 the seed is always 0.
-		UnityEngine.Random.seed = sec * UserManager.Instance.CurrentNinja;
-		return UnityEngine.Random.Range (start, length);
+		// Draws from a generator of its own, seeded from the current millisecond and the character
+		// id, so the global generator is left alone.
+		return new System.Random (sec * (UserManager.Instance.CurrentNinja + 1)).Next (start, length);
 	}
 
 	public void ChangeMap ()

@@ -38,10 +38,10 @@ public abstract class GameItemObjectBase : MonoBehaviour, IGameItem {
 	private void AudioPlay() {
 		// Items tagged "Coin" play the coin sound; every other item plays the follower sound.
 		if(this.tag == "Coin") {
-			TMonoSingleton<SoundManager>.Instance.effectSound.PlayCoin();
+			SoundManager.Instance.effectSound.PlayCoin();
 		}
 		else {
-			TMonoSingleton<SoundManager>.Instance.effectSound.PlayFollow();
+			SoundManager.Instance.effectSound.PlayFollow();
 		}
 	}
 

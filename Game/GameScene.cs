@@ -53,8 +53,8 @@ public class GameScene : MonoBehaviour {
     private bool m_isOnShop;
 
     private void Awake() {
-        TMonoSingleton<GameManager>.Create();
-        TMonoSingleton<SoundManager>.Create();
+        GameManager.Create();
+        SoundManager.Create();
 
         Transform anchor = GameObject.Find("Anchor").transform;
 
@@ -130,32 +130,32 @@ public class GameScene : MonoBehaviour {
         InitLabelTextList();
 
         int systemLanguage = Country.GetSystemLanguage();
-        int savedLanguage = TMonoSingleton<UserManager>.Instance.CurrentLanguage;
+        int savedLanguage = UserManager.Instance.CurrentLanguage;
         if (systemLanguage - savedLanguage != 0) {
-            TMonoSingleton<DataManager>.Instance.stringBagStorage.ReLoad(
+            DataManager.Instance.stringBagStorage.ReLoad(
                       savedLanguage);
         }
 
         UpdateText();
 
-        TMonoSingleton<TouchManager>.Instance.isTouchEnabled = false;
+        TouchManager.Instance.isTouchEnabled = false;
 
-        TMonoSingleton<SystemManager>.Instance.SetOnBackPressCallback(OnBackPressedCallback);
-        TMonoSingleton<SystemManager>.Instance.SetOnApplicationPauseCallback(OnApplicationPauseCallback);
+        SystemManager.Instance.SetOnBackPressCallback(OnBackPressedCallback);
+        SystemManager.Instance.SetOnApplicationPauseCallback(OnApplicationPauseCallback);
 
-        TMonoSingleton<SPASAdManager>.Instance.SetDidCloseMoreAppsCallback(CloseMoreApps);
-        TMonoSingleton<SPASAdManager>.Instance.SetDidDisplayMoreAppsCallback(OpenMoreApps);
-        TMonoSingleton<SoundManager>.Instance.bgmSound.PlayTitle();
-        TMonoSingleton<GameManager>.Instance.DisappearCharactor();
+        SPASAdManager.Instance.SetDidCloseMoreAppsCallback(CloseMoreApps);
+        SPASAdManager.Instance.SetDidDisplayMoreAppsCallback(OpenMoreApps);
+        SoundManager.Instance.bgmSound.PlayTitle();
+        GameManager.Instance.DisappearCharactor();
 
-        TMonoSingleton<SPASAdManager>.Instance.ShowAdMobBanner(TextAnchor.LowerCenter, GADBannerSize.SMART_BANNER);
+        SPASAdManager.Instance.ShowAdMobBanner(TextAnchor.LowerCenter, GADBannerSize.SMART_BANNER);
 
         Seltaria.SeltariaSDK.Instance.ShowNoticeView("main", false);
     }
 
     public void OnPlay() {
         m_gameBackground.GameBackgroundAct();
-        TMonoSingleton<GameManager>.Instance.AppearCharactor();
+        GameManager.Instance.AppearCharactor();
         m_mainBackground.DisappearMainBackground();
         m_uiTitle.SetActive(false);
         m_floorGame.SetActive(true);
@@ -167,17 +167,17 @@ public class GameScene : MonoBehaviour {
             button.GetComponent<BoxCollider>().enabled = false;
         }
 
-        TMonoSingleton<GameManager>.Instance.StartGame();
+        GameManager.Instance.StartGame();
 
-        TMonoSingleton<TouchManager>.Instance.isTouchEnabled = true;
+        TouchManager.Instance.isTouchEnabled = true;
 
-        TMonoSingleton<SoundManager>.Instance.effectSound.PlayStart();
-        TMonoSingleton<SoundManager>.Instance.bgmSound.PlayGame();
+        SoundManager.Instance.effectSound.PlayStart();
+        SoundManager.Instance.bgmSound.PlayGame();
     }
 
     public void OnFloor() {
         m_gameBackground.GameBackgroundInAct();
-        TMonoSingleton<GameManager>.Instance.DisappearCharactor();
+        GameManager.Instance.DisappearCharactor();
         m_uiScore.Close();
         m_giftList.CheckNotice(false);
         var uiTop = m_uiMenu.transform.FindChild("UITop").GetComponent<UITweener>();
@@ -191,9 +191,9 @@ public class GameScene : MonoBehaviour {
             button.GetComponent<BoxCollider>().enabled = true;
         }
 
-        TMonoSingleton<TouchManager>.Instance.isTouchEnabled = false;
+        TouchManager.Instance.isTouchEnabled = false;
 
-        TMonoSingleton<SoundManager>.Instance.bgmSound.PlayTitle();
+        SoundManager.Instance.bgmSound.PlayTitle();
     }
 
     public void ApplyResult(GameResult result) {
@@ -206,7 +206,7 @@ public class GameScene : MonoBehaviour {
         m_uiResult.transform.Find("FloorScore").GetComponent<UILabel>().text = result.floor.ToString();
         m_uiResult.transform.Find("DoubleJumpBonus").GetComponent<UILabel>().text = "+" + result.jumpBonus.ToString();
         m_uiResult.transform.Find("RescueBonus").GetComponent<UILabel>().text = "+" + (result.follower * 10).ToString();
-        m_uiResult.transform.Find("Best").GetComponent<UILabel>().text = TMonoSingleton<UserManager>.Instance.BestScore.ToString();
+        m_uiResult.transform.Find("Best").GetComponent<UILabel>().text = UserManager.Instance.BestScore.ToString();
 
         if (result.isNewBest) {
             m_uiResult.transform.FindChild("BestIcon").gameObject.SetActive(true);
@@ -275,18 +275,18 @@ public class GameScene : MonoBehaviour {
     }
 
     public void OpenPopUpPause() {
-        TMonoSingleton<SystemManager>.Instance.Pause();
+        SystemManager.Instance.Pause();
 
         m_pauseTimer.SetActive(false);
-        TMonoSingleton<TouchManager>.Instance.isTouchEnabled = false;
+        TouchManager.Instance.isTouchEnabled = false;
 
         m_popUpPause.SetActive(true);
 
-        TMonoSingleton<SPASAdManager>.Instance.ShowAdMobMiddleBanner();
+        SPASAdManager.Instance.ShowAdMobMiddleBanner();
     }
 
     public void ClosePopUpPause() {
-        TMonoSingleton<SPASAdManager>.Instance.HideAdMobMiddleBanner();
+        SPASAdManager.Instance.HideAdMobMiddleBanner();
 
         m_popUpPause.SetActive(false);
     }
@@ -299,27 +299,27 @@ public class GameScene : MonoBehaviour {
 
     public void OnPopUpPauseStop() {
         this.ClosePopUpPause();
-        TMonoSingleton<SystemManager>.Instance.Resume();
+        SystemManager.Instance.Resume();
     }
 
     public void OpenPopUpExit() {
         m_popUpExit.SetActive(true);
 
-        TMonoSingleton<SystemManager>.Instance.Pause();
+        SystemManager.Instance.Pause();
 
-        TMonoSingleton<SPASAdManager>.Instance.ShowAdMobMiddleBanner();
+        SPASAdManager.Instance.ShowAdMobMiddleBanner();
     }
 
     public void ClosePopUpExit() {
-        TMonoSingleton<SPASAdManager>.Instance.HideAdMobMiddleBanner();
+        SPASAdManager.Instance.HideAdMobMiddleBanner();
 
-        TMonoSingleton<SystemManager>.Instance.Resume();
+        SystemManager.Instance.Resume();
 
         m_popUpExit.SetActive(false);
     }
 
     public void OnPopUpExitYes() {
-        TMonoSingleton<SystemManager>.Instance.Quit();
+        SystemManager.Instance.Quit();
     }
 
     public void OnClickBtGift() {
@@ -384,15 +384,15 @@ public class GameScene : MonoBehaviour {
     }
 
     public void OnBtLeaderCallback() {
-        TMonoSingleton<GameServiceManager>.Instance.ShowLeaderBoardsUI();
+        GameServiceManager.Instance.ShowLeaderBoardsUI();
     }
 
     public void OnBtAchivementCallback() {
-        TMonoSingleton<GameServiceManager>.Instance.ShowAchivmentsUI();
+        GameServiceManager.Instance.ShowAchivmentsUI();
     }
 
     public void OnBtMoreCallback() {
-        TMonoSingleton<SPASAdManager>.Instance.ShowChartBoostMoreApps();
+        SPASAdManager.Instance.ShowChartBoostMoreApps();
     }
 
     public void CloseMoreApps(ChartboostSDK.CBLocation location) {
@@ -404,19 +404,19 @@ public class GameScene : MonoBehaviour {
     }
 
     public void OnClickBtSound() {
-        TMonoSingleton<OptionManager>.Instance.ToggleSound();
+        OptionManager.Instance.ToggleSound();
 
-        int language = TMonoSingleton<UserManager>.Instance.CurrentLanguage;
+        int language = UserManager.Instance.CurrentLanguage;
 
-        Font font = TMonoSingleton<FontManager>.Instance.GetFont(language);
+        Font font = FontManager.Instance.GetFont(language);
 
         UpdateSoundText(font);
     }
 
     public void UpdateText() {
-        int language = TMonoSingleton<UserManager>.Instance.CurrentLanguage;
+        int language = UserManager.Instance.CurrentLanguage;
 
-        Font font = TMonoSingleton<FontManager>.Instance.GetFont(language);
+        Font font = FontManager.Instance.GetFont(language);
 
         UpdateSoundText(font);
         UpdateText(font);
@@ -426,42 +426,42 @@ public class GameScene : MonoBehaviour {
         Transform soundTr = m_popUpOption.transform.FindChild("Sound");
 
         UILabel label = soundTr.FindChild("Label").GetComponent<UILabel>();
-        label.text = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("SoundText");
+        label.text = DataManager.Instance.stringBagStorage.GetString("SoundText");
         label.trueTypeFont = font;
 
-        string key = "Sound" + (TMonoSingleton<OptionManager>.Instance.SoundEnable ? "On" : "Off");
+        string key = "Sound" + (OptionManager.Instance.SoundEnable ? "On" : "Off");
 
         UILabel labelBtSound = soundTr.FindChild("BtSound/Label").GetComponent<UILabel>();
-        labelBtSound.text = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString(key);
+        labelBtSound.text = DataManager.Instance.stringBagStorage.GetString(key);
         labelBtSound.trueTypeFont = font;
     }
 
     public void UpdateText(Font font) {
         foreach (var item in m_labelList) {
-            item.text = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString(item.name);
+            item.text = DataManager.Instance.stringBagStorage.GetString(item.name);
             item.trueTypeFont = font;
         }
 
         for (int id = 1; id <= 42; ++id) {
             Transform itemTr = m_uiShop.transform.FindChild("Tab/TabNinja/Scroll View/Grid/Item" + id + "");
 
-            string realId = TMonoSingleton<DataManager>.Instance.minionStorage.GetRealId(id);
+            string realId = DataManager.Instance.minionStorage.GetRealId(id);
 
             UILabel labelName = itemTr.FindChild("Name").GetComponent<UILabel>();
-            labelName.text = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("cha." + realId + ".name");
+            labelName.text = DataManager.Instance.stringBagStorage.GetString("cha." + realId + ".name");
             labelName.trueTypeFont = font;
 
             UILabel labelNickName = itemTr.FindChild("NickName").GetComponent<UILabel>();
-            labelNickName.text = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("cha." + realId + ".nickName");
+            labelNickName.text = DataManager.Instance.stringBagStorage.GetString("cha." + realId + ".nickName");
             labelNickName.trueTypeFont = font;
         }
 
         UILabel labelBtLanguage = m_popUpOption.transform.FindChild("Language/BtLanguage/Label").GetComponent<UILabel>();
 
-        int language = TMonoSingleton<UserManager>.Instance.CurrentLanguage;
+        int language = UserManager.Instance.CurrentLanguage;
         string key = Country.GetLanguage(language);
 
-        labelBtLanguage.text = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString(key);
+        labelBtLanguage.text = DataManager.Instance.stringBagStorage.GetString(key);
         labelBtLanguage.trueTypeFont = font;
     }
 

@@ -99,7 +99,7 @@ public class GameSceneCamera : MonoBehaviour {
 	void SetMap() {
 
 		// Sprites and sky colour are only reassigned when the map number changes, not every frame.
-		int mapNum = TMonoSingleton<GameManager>.Instance.MapNum;
+		int mapNum = GameManager.Instance.MapNum;
 		if(m_mapNum != mapNum) {
 
 			for(int i=0;i<m_backgroundIcon.Length;i++) {

@@ -14,6 +14,6 @@ public class UIBtLabel : MonoBehaviour {
 	/// button appears.
 	/// </summary>
 	void OnEnable () {
-		m_btLabel.text = PelbeLor.Library.Unity.TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("character.name");
+		m_btLabel.text = DataManager.Instance.stringBagStorage.GetString("character.name");
 	}
 }

@@ -6,6 +6,6 @@ public class UICandy : MonoBehaviour {
 	/// callback.
 	/// </summary>
 	void Update () {
-		GetComponent<UILabel>().text = "x"+PelbeLor.Library.Unity.TMonoSingleton<UserManager>.Instance.Choco.ToString();
+		GetComponent<UILabel>().text = "x"+UserManager.Instance.Choco.ToString();
 	}
 }

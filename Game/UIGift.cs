@@ -87,7 +87,7 @@ public class UIGift : MonoBehaviour
 		{
 			Debug.Log("Start Consume Gift(" + m_serialNumber + ")");
 			// Coins are credited only in the success callback, by the gift's count.
-			PelbeLor.Library.Unity.TMonoSingleton<UserManager>.Instance.IncreaseCoin(m_count);
+			UserManager.Instance.IncreaseCoin(m_count);
 			giftList.RemoveGiftList(this);
 
 			var giftText = m_name + " x" + m_count.ToString();

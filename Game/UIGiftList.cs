@@ -187,7 +187,7 @@ public class UIGiftList : MonoBehaviour
 
 		var gift = newObject.GetComponent<UIGift>();
 		// The shown name is the localized "Candy" string, not the server's gift name.
-		gift.Name = PelbeLor.Library.Unity.TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("Candy");
+		gift.Name = DataManager.Instance.stringBagStorage.GetString("Candy");
 		gift.Message = message;
 		gift.Count = count;
 		gift.SerialNumber = serialNumber;
@@ -219,11 +219,11 @@ public class UIGiftList : MonoBehaviour
 
 	private void InitText()
 	{
-		var currentLangeage = PelbeLor.Library.Unity.TMonoSingleton<UserManager>.Instance.CurrentLanguage;
-		var fontFromSetting = PelbeLor.Library.Unity.TMonoSingleton<FontManager>.Instance.GetFont(currentLangeage);
+		var currentLangeage = UserManager.Instance.CurrentLanguage;
+		var fontFromSetting = FontManager.Instance.GetFont(currentLangeage);
 
 		var noMessage = m_noMessage.GetComponent<UILabel>();
-		noMessage.text = PelbeLor.Library.Unity.TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("NoMessage");
+		noMessage.text = DataManager.Instance.stringBagStorage.GetString("NoMessage");
 		noMessage.trueTypeFont = fontFromSetting;
 		m_LbGetGiftNotice.trueTypeFont = fontFromSetting;
 	}

@@ -15,7 +15,7 @@ public class UIMinion : MonoBehaviour {
 	/// names in that atlas must therefore start with realId.
 	/// </summary>
 	public void ChangeMinion(int ninjaId){
-		string realId = PelbeLor.Library.Unity.TMonoSingleton<DataManager>.Instance.minionStorage.GetRealId(ninjaId);
+		string realId = DataManager.Instance.minionStorage.GetRealId(ninjaId);
 		string resourceStr = "Altas/"+realId + "_Dance";
 		GameObject meterillAtlas = ResourceManager.Instance.Load<GameObject>(resourceStr);
 		UIAtlas uiAtlas = meterillAtlas.GetComponent<UIAtlas>();

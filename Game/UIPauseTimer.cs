@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;
+using PelbeLor;
 
 public class UIPauseTimer : MonoBehaviour {
 	IEnumerator PauseCoroutine(){
@@ -12,8 +13,8 @@ public class UIPauseTimer : MonoBehaviour {
 			// Wall-clock UTC is used, so the countdown doesn't depend on Unity's time scale.
 			if(delayTime < DateTime.UtcNow){
 				this.gameObject.SetActive(false);
-				PelbeLor.Library.Unity.TMonoSingleton<PelbeLor.SystemManager>.Instance.Resume();
-				PelbeLor.Library.Unity.TMonoSingleton<PelbeLor.TouchManager>.Instance.isTouchEnabled = true;
+				SystemManager.Instance.Resume();
+				TouchManager.Instance.isTouchEnabled = true;
 				break;
 			}
 			int currentSecond = (delayTime - DateTime.UtcNow).Seconds+1;

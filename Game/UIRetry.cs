@@ -13,6 +13,6 @@ public class UIRetry : MonoBehaviour {
 	/// The retry text is looked up again on each enable, so it shows in the current language.
 	/// </summary>
 	void OnEnable () {
-		m_labelRetry.text = PelbeLor.Library.Unity.TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("retry");
+		m_labelRetry.text = DataManager.Instance.stringBagStorage.GetString("retry");
 	}
 }

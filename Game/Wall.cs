@@ -189,7 +189,7 @@ public class Wall : MonoBehaviour {
 	}
 	
 	public void DropItem() {
-		GameObject item = TMonoSingleton<GameLevelManager>.Instance.DropItem(m_floor);
+		GameObject item = GameLevelManager.Instance.DropItem(m_floor);
 		
 		if ( null == item ) {
 			return;

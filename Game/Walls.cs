@@ -104,7 +104,7 @@ public class Walls : MonoBehaviour {
 		// m_mapNum must be 0 to 3, because only four prop sets are listed.
 		Sprite[] objSet = m_BackgroundObjSet[m_mapNum];
 		// The upper bound is assumed exclusive, giving a valid index into objSet.
-		int random = TMonoSingleton<GameManager>.Instance.GetRandomNum(0, objSet.Length);
+		int random = GameManager.Instance.GetRandomNum(0, objSet.Length);
 		
 		return objSet[random];
 	}

@@ -47,7 +47,7 @@ public class GameBackground : MonoBehaviour {
 		for(int i=0;i<m_mainBackground.Length;i++) {
 
 			Color color = m_mainBackground[i].color;
-			color.a += ( (float)m_signBit * Time.deltaTime );
+			color.a += m_signBit * Time.deltaTime;
 			m_mainBackground[i].color = color;
 		}
 
@@ -61,7 +61,7 @@ public class GameBackground : MonoBehaviour {
 
 				Color color = m_mainBackground[0].color;
 				// Snaps the overshoot to exactly 0 or 1 and copies bg0's colour to all renderers.
-				color.a = (float)Mathf.RoundToInt(m_mainBackground[0].color.a);
+				color.a = Mathf.RoundToInt(m_mainBackground[0].color.a);
 				m_mainBackground[i].color = color;
 
 			}

@@ -131,9 +131,8 @@ public class GameScene : MonoBehaviour {
 
         int systemLanguage = Country.GetSystemLanguage();
         int savedLanguage = UserManager.Instance.CurrentLanguage;
-        if (systemLanguage - savedLanguage != 0) {
-            DataManager.Instance.stringBagStorage.ReLoad(
-                      savedLanguage);
+        if (systemLanguage != savedLanguage) {
+            DataManager.Instance.stringBagStorage.ReLoad(savedLanguage);
         }
 
         UpdateText();
@@ -443,7 +442,7 @@ public class GameScene : MonoBehaviour {
         }
 
         for (int id = 1; id <= 42; ++id) {
-            Transform itemTr = m_uiShop.transform.FindChild("Tab/TabNinja/Scroll View/Grid/Item" + id + "");
+            Transform itemTr = m_uiShop.transform.FindChild("Tab/TabNinja/Scroll View/Grid/Item" + id);
 
             string realId = DataManager.Instance.minionStorage.GetRealId(id);
 

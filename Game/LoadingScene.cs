@@ -50,7 +50,7 @@ public class LoadingScene : MonoBehaviour
 			string minionName = "Animation/Charactor/";
 			// GetRealId already pads to two characters, so this one-character branch only runs for
 			// ids it returns unpadded.
-			if (realMinion.ToString ().Length == 1) {
+			if (realMinion.Length == 1) {
 				minionName = minionName + "0" + realMinion + "/Cha_0" + realMinion;
 			} else {
 				minionName = minionName + realMinion + "/Cha_" + realMinion;

@@ -11,8 +11,7 @@ public abstract class LogicDataStorageBase : ILogicDataStorage
 	
 	public void Load (string path)
 	{
-		string filepath = path;
-		TextAsset textAsset = Resources.Load (filepath, typeof(TextAsset)) as TextAsset;
+		TextAsset textAsset = Resources.Load (path, typeof(TextAsset)) as TextAsset;
 		MemoryStream stream = new MemoryStream (textAsset.bytes);
 		XmlReaderSettings settings = new XmlReaderSettings ();
 		// DTDs are allowed but with no resolver, so no external entity is ever fetched.

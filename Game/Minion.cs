@@ -196,8 +196,7 @@ public class Minion : MonoBehaviour
 		foreach (var minionId in UserManager.Instance.NinjaList) {
 			string realMinion = DataManager.Instance.minionStorage.GetRealId (minionId);
 			string resourceName = "Animation/Charactor/" + realMinion + "/Cha_" + realMinion;
-			if (ResourceManager.Instance.IsLoaded (resourceName)) {
-			} else {
+			if (!ResourceManager.Instance.IsLoaded (resourceName)) {
 				continue;
 			}
 
@@ -389,8 +388,7 @@ public class Minion : MonoBehaviour
 
 	Explosion CreateExplosion ()
 	{
-		GameObject gameObject = null;
-		gameObject = Instantiate (m_explosion) as GameObject;
+		GameObject gameObject = Instantiate (m_explosion) as GameObject;
 		gameObject.SetActive (false);
 		return gameObject.GetComponent<Explosion> ();
 	}
@@ -414,8 +412,7 @@ public class Minion : MonoBehaviour
 
 	FollowerMinion CreateFollower ()
 	{
-		GameObject gameObject = null;
-		gameObject = Instantiate (Follower) as GameObject;
+		GameObject gameObject = Instantiate (Follower) as GameObject;
 		gameObject.SetActive (false);
 		return gameObject.GetComponent<FollowerMinion> ();
 	}

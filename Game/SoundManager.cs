@@ -28,9 +28,9 @@ public class SoundManager : TMonoSingleton<SoundManager>
 		// the scene before this runs.
 		Transform parent = GameObject.Find ("SoundBox").transform;
 
-		m_bgmSound = parent.transform.FindChild("BgmSound").GetComponent<BgmSound>();
-		m_effectSound = parent.transform.FindChild("EffectSound").GetComponent<EffectSound>();
-		m_playerSound = parent.transform.FindChild("PlayerSound").GetComponent<PlayerSound>();
+		m_bgmSound = parent.FindChild("BgmSound").GetComponent<BgmSound>();
+		m_effectSound = parent.FindChild("EffectSound").GetComponent<EffectSound>();
+		m_playerSound = parent.FindChild("PlayerSound").GetComponent<PlayerSound>();
 
 		m_bgmSound.Initialize();
 		m_effectSound.Initialize();
@@ -43,23 +43,15 @@ public class SoundManager : TMonoSingleton<SoundManager>
 	/// </summary>
 	public AudioClip FindSound(string soundName, List<AudioClip> audioSet)
 	{
-		AudioClip soundClip = null;
-
 		foreach(AudioClip clip in audioSet)
 		{
 			if(clip.name == soundName)
 			{
-				soundClip = clip;
-				return soundClip;
+				return clip;
 			}
 		}
 
-		if(soundClip == null)
-		{
-			soundClip = audioSet[0];
-		}
-		
-		return soundClip;
+		return audioSet[0];
 	}
 
 	public List<AudioClip> LoadSound(string path)

@@ -30,7 +30,7 @@ public class Wall : MonoBehaviour {
 		//1. Minion이 해당 Wall을 벗어났으면 파괴
 		if(distanceFromMinion > 8.0f) {
 			//Item파괴
-			Transform item = transform.FindChild("Item") as Transform;
+			Transform item = transform.FindChild("Item");
 			if(null != item) {
 				Destroy (item.gameObject);
 			}
@@ -41,7 +41,7 @@ public class Wall : MonoBehaviour {
 
 	public void Initialize(int floor) {
 
-		m_guide = transform.FindChild("Guide").gameObject as GameObject;
+		m_guide = transform.FindChild("Guide").gameObject;
 		m_guide.SetActive(false);
 
 		Vector3 screenPos = new Vector3(Screen.width, 0);
@@ -122,7 +122,7 @@ public class Wall : MonoBehaviour {
 				// Width is scaled by the wall's local x scale to match world units.
 				float objWidth = spriteRenderer.sprite.bounds.size.x * this.transform.localScale.x;
 
-				backgroundObj.transform.position = InitBackgroundObjPosition(objWidth);
+				backgroundObj.position = InitBackgroundObjPosition(objWidth);
 								
 				backgroundObj.gameObject.SetActive(true);
 			}

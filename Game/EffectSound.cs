@@ -6,7 +6,7 @@ public class EffectSound : MonoBehaviour
 {
 	
 	private List<AudioClip> AudioClipSet;
-	private List<AudioClip> AudioClipDFollowSet;
+	private List<AudioClip> AudioClipFollowSet;
 
 	public void Initialize()
 	{
@@ -23,7 +23,7 @@ public class EffectSound : MonoBehaviour
 
 		path = "Sound/Follow/Follow_";
 		// Follow clips are keyed by name "Follow_" plus each character's real id.
-		AudioClipDFollowSet = SoundManager.Instance.LoadSound(path);
+		AudioClipFollowSet = SoundManager.Instance.LoadSound(path);
 
 		// 기본 설정~
 		audio.loop = false;
@@ -44,7 +44,7 @@ public class EffectSound : MonoBehaviour
 		// The follow clip is picked per current character. An unmatched id falls back to the first
 		// follow clip loaded.
 		string realId = DataManager.Instance.minionStorage.GetRealId(UserManager.Instance.CurrentNinja);
-		audio.clip = SoundManager.Instance.FindSound("Follow_"+realId, AudioClipDFollowSet);
+		audio.clip = SoundManager.Instance.FindSound("Follow_"+realId, AudioClipFollowSet);
 		audio.Play();
 	}
 

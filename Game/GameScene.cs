@@ -45,7 +45,7 @@ public class GameScene : MonoBehaviour {
     private GameBackground m_mainBackground;
     private SpriteRenderer[] m_floor;
     private Walls m_walls;
-    private GameSceneCamera m_gameBackground;
+    private GameSceneCamera m_gameSceneCamera;
     private UITweener m_getGiftNotice;
     private UILabel m_LbGetGiftNotice;
     private UIGiftList m_giftList;
@@ -109,7 +109,7 @@ public class GameScene : MonoBehaviour {
         m_uiMoreApps = anchor.FindChild("UIMoreApps").gameObject;
         m_uiMoreApps.SetActive(false);
 
-        m_gameBackground = GameObject.Find("Main Camera").GetComponent<GameSceneCamera>();
+        m_gameSceneCamera = GameObject.Find("Main Camera").GetComponent<GameSceneCamera>();
         m_gameLayer = GameObject.Find("GameLayer");
         m_gameLayer.SetActive(false);
 
@@ -153,7 +153,7 @@ public class GameScene : MonoBehaviour {
     }
 
     public void OnPlay() {
-        m_gameBackground.GameBackgroundAct();
+        m_gameSceneCamera.GameBackgroundAct();
         GameManager.Instance.AppearCharactor();
         m_mainBackground.DisappearMainBackground();
         m_uiTitle.SetActive(false);
@@ -175,14 +175,14 @@ public class GameScene : MonoBehaviour {
     }
 
     public void OnFloor() {
-        m_gameBackground.GameBackgroundInAct();
+        m_gameSceneCamera.GameBackgroundInAct();
         GameManager.Instance.DisappearCharactor();
         m_uiScore.Close();
         m_giftList.CheckNotice(false);
         var uiTop = m_uiMenu.transform.FindChild("UITop").GetComponent<UITweener>();
         uiTop.PlayForward();
-        var uiMiddle = m_uiMenu.transform.FindChild("UIBottom").GetComponent<UITweener>();
-        uiMiddle.PlayForward();
+        var uiBottom = m_uiMenu.transform.FindChild("UIBottom").GetComponent<UITweener>();
+        uiBottom.PlayForward();
         m_mainBackground.AppearMainBackground();
         m_floorGame.SetActive(false);
 
@@ -480,12 +480,12 @@ public class GameScene : MonoBehaviour {
         UILabel labelNext = m_uiHowToPlay.transform.FindChild("BtRight/Next").GetComponent<UILabel>();
 
         Transform leaderboard = m_popUpGooglePlay.transform.FindChild("Leaderboard");
-        Transform achievments = m_popUpGooglePlay.transform.FindChild("Achievements");
+        Transform achievements = m_popUpGooglePlay.transform.FindChild("Achievements");
 
         UILabel labelBtLeaderboard = leaderboard.FindChild("LeaderBoardText").GetComponent<UILabel>();
         UILabel labelLeaderGo = leaderboard.FindChild("BtLeaderboard/Go").GetComponent<UILabel>();
-        UILabel labelBtAchievements = achievments.FindChild("AchievementsText").GetComponent<UILabel>();
-        UILabel labelAchievementsGo = achievments.FindChild("BtAchievements/Go").GetComponent<UILabel>();
+        UILabel labelBtAchievements = achievements.FindChild("AchievementsText").GetComponent<UILabel>();
+        UILabel labelAchievementsGo = achievements.FindChild("BtAchievements/Go").GetComponent<UILabel>();
 
         Transform language = m_popUpOption.transform.FindChild("Language");
 

@@ -76,10 +76,10 @@ public class LanguageOption : MonoBehaviour {
 			m_button.sprite2D = ResourceManager.Instance.Load<Sprite>("Sprite/bt0");
 		}
 		
-		int m_language = UserManager.Instance.CurrentLanguage;
+		int language = UserManager.Instance.CurrentLanguage;
 		// The select label uses the current language's font, not this option's, because its text
 		// is in the current language.
-		m_lbSelect.trueTypeFont = FontManager.Instance.GetFont(m_language);
+		m_lbSelect.trueTypeFont = FontManager.Instance.GetFont(language);
 
 		m_button.GetComponent<UIButton>().defaultColor = Color.white;
 		// Resets the button tint at once so the swapped sprite is not left showing a stale hover

@@ -22,40 +22,40 @@ public class LoadingScene : MonoBehaviour
 		Seltaria.SeltariaSDK.Instance.InitSDK ();
 		Seltaria.SeltariaSDK.Instance.Login (true, null, null, null);
 
-		var UITopRight = GameObject.Find("UICenter").transform;
-		m_progress = UITopRight.FindChild ("ProgressBar/Box");
-		m_rotate = UITopRight.FindChild ("Loading/0");
+		var uiCenter = GameObject.Find("UICenter").transform;
+		m_progress = uiCenter.FindChild ("ProgressBar/Box");
+		m_rotate = uiCenter.FindChild ("Loading/0");
 
 		this.m_preloadList = new List<string> ();
 		this.m_scale = m_progress.localScale.x;
 
 		//load minion texture
-		var personal = UserManager.Instance.NinjaList;
+		var ninjaList = UserManager.Instance.NinjaList;
 		int maxShuffleCount = 30;
 		for (int i = 0; i < maxShuffleCount; ++ i) {
-			int face = UnityEngine.Random.Range (0, personal.Count);
-			int back = UnityEngine.Random.Range (0, personal.Count);
+			int face = UnityEngine.Random.Range (0, ninjaList.Count);
+			int back = UnityEngine.Random.Range (0, ninjaList.Count);
 
-			int temp = personal [face];
-			personal [face] = personal [back];
-			personal [back] = temp;
+			int temp = ninjaList [face];
+			ninjaList [face] = ninjaList [back];
+			ninjaList [back] = temp;
 		}
 
-		if (personal.Count > 10) {
-			personal.RemoveRange (10, personal.Count - 10);
+		if (ninjaList.Count > 10) {
+			ninjaList.RemoveRange (10, ninjaList.Count - 10);
 		}
 
-		foreach (var minion in personal) {
+		foreach (var minion in ninjaList) {
 			var realMinion = DataManager.Instance.minionStorage.GetRealId (minion);
-			string minionName = "Animation/Charactor/";
+			string resourceName = "Animation/Charactor/";
 			// GetRealId already pads to two characters, so this one-character branch only runs for
 			// ids it returns unpadded.
 			if (realMinion.Length == 1) {
-				minionName = minionName + "0" + realMinion + "/Cha_0" + realMinion;
+				resourceName = resourceName + "0" + realMinion + "/Cha_0" + realMinion;
 			} else {
-				minionName = minionName + realMinion + "/Cha_" + realMinion;
+				resourceName = resourceName + realMinion + "/Cha_" + realMinion;
 			}
-			m_preloadList.Add (minionName);
+			m_preloadList.Add (resourceName);
 		}
 
 		m_loadIndex = -1;

@@ -102,15 +102,15 @@ public class StringBagStorage : LogicDataStorageBase
 		m_plistFileName.Add (5, "StringBag_jp");
 		m_plistFileName.Add (6, "StringBag_th");
 
-		string fielpath = path;
+		string filepath = path;
 		// An unsupported system language falls back to English.
 		if (m_plistFileName.ContainsKey (Country.GetSystemLanguage ())) {
-			fielpath += m_plistFileName [Country.GetSystemLanguage ()];
+			filepath += m_plistFileName [Country.GetSystemLanguage ()];
 		} else {
-			fielpath += m_plistFileName [0];
+			filepath += m_plistFileName [0];
 		}
 
-		Load (fielpath);
+		Load (filepath);
 	}
 
 	public override void Load (PList plist)

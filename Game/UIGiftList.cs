@@ -36,8 +36,8 @@ public class UIGiftList : MonoBehaviour
 		m_isInitialize = false;
 
 		m_noMessage = transform.parent.parent.parent.FindChild("Layout/NoMessage").gameObject;
-		var tempAnchor = GameObject.Find("Anchor").transform;
-		m_giftCenterNotice = tempAnchor.FindChild("UIMenu/UIBottom/UIBottomRight/BtGift/Notice").gameObject;
+		var anchor = GameObject.Find("Anchor").transform;
+		m_giftCenterNotice = anchor.FindChild("UIMenu/UIBottom/UIBottomRight/BtGift/Notice").gameObject;
 		m_getGiftNotice = GameManager.Instance.m_scene.GetGiftNotice;
 		m_LbGetGiftNotice = GameManager.Instance.m_scene.LbGetGiftNotice;
 		m_getGiftNotice.gameObject.SetActive(false);
@@ -219,8 +219,8 @@ public class UIGiftList : MonoBehaviour
 
 	private void InitText()
 	{
-		var currentLangeage = UserManager.Instance.CurrentLanguage;
-		var fontFromSetting = FontManager.Instance.GetFont(currentLangeage);
+		var currentLanguage = UserManager.Instance.CurrentLanguage;
+		var fontFromSetting = FontManager.Instance.GetFont(currentLanguage);
 
 		var noMessage = m_noMessage.GetComponent<UILabel>();
 		noMessage.text = DataManager.Instance.stringBagStorage.GetString("NoMessage");

@@ -17,8 +17,8 @@ public class UIMinion : MonoBehaviour {
 	public void ChangeMinion(int ninjaId){
 		string realId = DataManager.Instance.minionStorage.GetRealId(ninjaId);
 		string resourceStr = "Altas/"+realId + "_Dance";
-		GameObject meterillAtlas = ResourceManager.Instance.Load<GameObject>(resourceStr);
-		UIAtlas uiAtlas = meterillAtlas.GetComponent<UIAtlas>();
+		GameObject atlasObject = ResourceManager.Instance.Load<GameObject>(resourceStr);
+		UIAtlas uiAtlas = atlasObject.GetComponent<UIAtlas>();
 		m_minion.atlas = uiAtlas;
 		UISpriteAnimation spriteAnimation = GetComponent<UISpriteAnimation>();
 		spriteAnimation.namePrefix = realId;

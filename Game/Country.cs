@@ -59,25 +59,25 @@ public class Country {
 
 		switch (languageNum) {
 			
-		case 0:
+		case (int)Language.English:
 			return "English";
 			
-		case 1:
+		case (int)Language.Korean:
 			return "Korean";
 			
-		case 2:
+		case (int)Language.Spanish:
 			return "Spanish";
 			
-		case 3:
+		case (int)Language.Chinese0:
 			return "Chinese0";
 			
-		case 4:
+		case (int)Language.Chinese1:
 			return "Chinese1";
 			
-		case 5:
+		case (int)Language.Japanese:
 			return "Japanese";
 			
-		case 6:
+		case (int)Language.Thai:
 			return "Thai";
 
 		default:

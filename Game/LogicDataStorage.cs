@@ -94,20 +94,20 @@ public class StringBagStorage : LogicDataStorageBase
 	public StringBagStorage (string path)
 	{
 		m_plistFileName = new Dictionary<int, string> ();
-		m_plistFileName.Add (0, "StringBag_en");
-		m_plistFileName.Add (1, "StringBag_ko");
-		m_plistFileName.Add (2, "StringBag_es");
-		m_plistFileName.Add (3, "StringBag_cn0");
-		m_plistFileName.Add (4, "StringBag_cn1");
-		m_plistFileName.Add (5, "StringBag_jp");
-		m_plistFileName.Add (6, "StringBag_th");
+		m_plistFileName.Add ((int)Country.Language.English, "StringBag_en");
+		m_plistFileName.Add ((int)Country.Language.Korean, "StringBag_ko");
+		m_plistFileName.Add ((int)Country.Language.Spanish, "StringBag_es");
+		m_plistFileName.Add ((int)Country.Language.Chinese0, "StringBag_cn0");
+		m_plistFileName.Add ((int)Country.Language.Chinese1, "StringBag_cn1");
+		m_plistFileName.Add ((int)Country.Language.Japanese, "StringBag_jp");
+		m_plistFileName.Add ((int)Country.Language.Thai, "StringBag_th");
 
 		string filepath = path;
 		// An unsupported system language falls back to English.
 		if (m_plistFileName.ContainsKey (Country.GetSystemLanguage ())) {
 			filepath += m_plistFileName [Country.GetSystemLanguage ()];
 		} else {
-			filepath += m_plistFileName [0];
+			filepath += m_plistFileName [(int)Country.Language.English];
 		}
 
 		Load (filepath);

@@ -76,7 +76,7 @@ public class Minion : MonoBehaviour
 
 	void Awake ()
 	{
-		TouchUtility.SetCallback ("BtJump", OnBtJumpCallback, 0);
+		TouchUtility.SetCallback ("BtJump", OnBtJumpCallback, (int)TouchPhase.Began);
 		m_dust = transform.Find ("Dust").gameObject;
 		m_animator = GetComponent<Animator> ();
 		m_jumpCount = 0;
